@@ -482,7 +482,7 @@ namespace ASCOM.IMG1S2S
 
         public bool IsPulseGuiding
         {
-            get { return isPulseGuiding; }
+            get { return C_isPulseGuiding; }
         }
 
         public string LastError

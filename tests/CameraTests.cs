@@ -261,13 +261,18 @@ namespace ASCOM.IMG1S2S.Tests
         public void PulseGuideSendsEachDirectionWithItsDuration()
         {
             Camera camera = Connect();
-            camera.PulseGuide(GuideDirections.guideNorth, 10);
+            Thread pulse = new Thread(() => camera.PulseGuide(GuideDirections.guideNorth, 400));
+            pulse.Start();
+            Thread.Sleep(150);
+            Assert.True(camera.IsPulseGuiding);
+            pulse.Join();
+            Assert.False(camera.IsPulseGuiding);
             camera.PulseGuide(GuideDirections.guideSouth, 20);
             camera.PulseGuide(GuideDirections.guideEast, 30);
             camera.PulseGuide(GuideDirections.guideWest, 40);
 
             Assert.Equal(new[] {
-                "setBioCCDGuider_INT IMG2S-0 2 10",
+                "setBioCCDGuider_INT IMG2S-0 2 400",
                 "setBioCCDGuider_INT IMG2S-0 4 20",
                 "setBioCCDGuider_INT IMG2S-0 1 30",
                 "setBioCCDGuider_INT IMG2S-0 8 40" },
