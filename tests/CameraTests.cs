@@ -38,6 +38,12 @@ namespace ASCOM.IMG1S2S.Tests
             return File.ReadAllLines(log);
         }
 
+        private string[] LastCalls(int count)
+        {
+            string[] calls = Calls();
+            return calls.Skip(calls.Length - count).ToArray();
+        }
+
         private Camera Connect()
         {
             Camera camera = new Camera();
@@ -161,7 +167,7 @@ namespace ASCOM.IMG1S2S.Tests
                 "setBioCCDClockADJ2_INT IMG2S-0 2 53 0 0",
                 "setDisableGuider_INT IMG2S-0",
                 "setBioCCDGain_INT IMG2S-0 70" },
-                Calls().Skip(Calls().Length - 3));
+                LastCalls(3));
         }
 
         [Fact]
@@ -194,7 +200,7 @@ namespace ASCOM.IMG1S2S.Tests
             Assert.Equal(CameraStates.cameraIdle, camera.CameraState);
             Assert.Equal(1.2, camera.LastExposureDuration);
             Assert.Equal(new[] { "setBioCCDExp_INT IMG2S-0 1200", "beginVideo IMG2S-0", "readUSB2B IMG2S-0 3015680" },
-                Calls().Skip(Calls().Length - 3));
+                LastCalls(3));
 
             // Not connected, nothing starts.
             int calls = Calls().Length;
@@ -240,18 +246,19 @@ namespace ASCOM.IMG1S2S.Tests
             WaitForImage(camera);
 
             Assert.True(watch.ElapsedMilliseconds < 3000);
-            Assert.Equal(new[] { "sendForceStop IMG2S-0", "readUSB2B IMG2S-0 3015680" }, Calls().Skip(Calls().Length - 2));
+            Assert.Equal(new[] { "sendForceStop IMG2S-0", "readUSB2B IMG2S-0 3015680" }, LastCalls(2));
         }
 
         [Fact]
         public void AbortExposureDropsTheFrame()
         {
             Camera camera = Connect();
-            camera.StartExposure(5, true);
-            Thread.Sleep(200);
+            camera.StartExposure(1.2, true);
+            Thread.Sleep(100);
             camera.AbortExposure();
             Assert.Equal(CameraStates.cameraIdle, camera.CameraState);
-            Thread.Sleep(700);
+            // Unaborted, the worker would read the frame after its 500 ms wait.
+            Thread.Sleep(800);
 
             Assert.False(camera.ImageReady);
             Assert.Equal("sendAbortCapture IMG2S-0", Calls().Last());
@@ -276,7 +283,7 @@ namespace ASCOM.IMG1S2S.Tests
                 "setBioCCDGuider_INT IMG2S-0 4 20",
                 "setBioCCDGuider_INT IMG2S-0 1 30",
                 "setBioCCDGuider_INT IMG2S-0 8 40" },
-                Calls().Skip(Calls().Length - 4));
+                LastCalls(4));
         }
 
         [Fact]
