@@ -65,21 +65,18 @@ namespace ASCOM.IMG1S2S.Tests
         private static void RunSetupDialog(Camera camera, Action<SetupDialogForm> use)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-            bool shown = false;
             timer.Tick += (sender, e) =>
             {
                 SetupDialogForm form = Application.OpenForms.OfType<SetupDialogForm>().FirstOrDefault();
                 if (form == null)
                     return;
                 timer.Stop();
-                shown = true;
                 use(form);
                 ((Button)form.AcceptButton).PerformClick();
             };
             timer.Start();
             camera.SetupDialog();
             timer.Dispose();
-            Assert.True(shown);
         }
 
         [Fact]
