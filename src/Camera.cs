@@ -348,10 +348,12 @@ namespace ASCOM.IMG1S2S
             {
                 if (C_Connected != true) 
                     throw new Exception("The method or operation is not implemented.");
-                // Blocks the caller, polling every 20 ms, until the exposure thread sets
-                // C_ImageReady. If no exposure was ever started after connect, this waits forever.
-                while (C_ImageReady != true) 
+                // Blocks the caller, polling every 20 ms, while the exposure thread runs and has
+                // not set C_ImageReady. With no exposure started, or one aborted, it throws.
+                while (C_ImageReady != true && thread != null && thread.IsAlive) 
                     Thread.Sleep(20);
+                if (C_ImageReady != true)
+                    throw new Exception("No image is ready.");
                 // The array is indexed [x, y] and is NumX by NumY. The reads below stay inside
                 // ImgData only while StartY + NumY ≤ 1040 and StartX + NumX ≤ 1401.
                 int[,] I = new int[C_NumX, C_NumY];
@@ -422,10 +424,12 @@ namespace ASCOM.IMG1S2S
             {
                 if (C_Connected != true)
                     throw new Exception("The method or operation is not implemented.");
-                while (C_ImageReady != true)
+                while (C_ImageReady != true && thread != null && thread.IsAlive)
                 {
                     Thread.Sleep(20);
                 }
+                if (C_ImageReady != true)
+                    throw new Exception("No image is ready.");
                 int[,] I = new int[C_NumX, C_NumY];
                 int P = 0;
                 int k = 0;
@@ -721,6 +725,7 @@ namespace ASCOM.IMG1S2S
                 P.WriteValue(s_csDriverID, "DisableGuider", "false", "");
             else
                 P.WriteValue(s_csDriverID, "DisableGuider", "true", "");
+            F.Dispose();
             Common.C_Gain = Convert.ToByte(P.GetValue(s_csDriverID, "Gain", ""));
             Phase1 = Convert.ToByte(P.GetValue(s_csDriverID, "Phase1", ""));
             Phase2 = Convert.ToByte(P.GetValue(s_csDriverID, "Phase2", ""));
@@ -729,8 +734,8 @@ namespace ASCOM.IMG1S2S
             Phase5 = Convert.ToByte(P.GetValue(s_csDriverID, "Phase5", ""));
             Phase6 = Convert.ToByte(P.GetValue(s_csDriverID, "Phase6", ""));
             Phase7 = Convert.ToByte(P.GetValue(s_csDriverID, "Phase7", ""));
-            // The camera is closed and reopened by name. If no model was found, DevName still
-            // holds its earlier value.
+            // The camera is closed and reopened by name, and stays open only while connected. If
+            // no model was found, DevName still holds its earlier value.
             Dll.closeCamera("");
 
             if (Dll.openCamera(DevName) == 1)
@@ -747,6 +752,8 @@ namespace ASCOM.IMG1S2S
                     Thread.Sleep(50);
                     Dll.setBioCCDGain_INT(reg.devname, (ushort)(Common.C_Gain * 10));
                 }
+                else
+                    Dll.closeCamera("");
             }
         }
 

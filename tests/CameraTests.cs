@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ASCOM.Helper;
 using ASCOM.Interface;
@@ -183,7 +184,7 @@ namespace ASCOM.IMG1S2S.Tests
             Assert.Equal("Camera:IMG1S connected", label);
             Assert.Equal(0, gain);
             Assert.Equal("0", profile.GetValue(Id, "Gain", ""));
-            Assert.Equal("openCamera IMG1S-0", Calls().Last());
+            Assert.Equal(new[] { "openCamera IMG1S-0", "closeCamera " }, LastCalls(2));
         }
 
         [Fact]
@@ -259,6 +260,13 @@ namespace ASCOM.IMG1S2S.Tests
 
             Assert.False(camera.ImageReady);
             Assert.Equal("sendAbortCapture IMG2S-0", Calls().Last());
+
+            // With no image to come, ImageArray throws instead of waiting for one; so it does
+            // before the first exposure.
+            Task<object> read = Task.Run(() => camera.ImageArray);
+            Assert.Same(read, Task.WhenAny(read, Task.Delay(3000)).Result);
+            Assert.IsType<Exception>(read.Exception.InnerException);
+            Assert.Throws<Exception>(() => Connect().ImageArray);
         }
 
         [Fact]
