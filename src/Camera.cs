@@ -358,11 +358,7 @@ namespace ASCOM.IMG1S2S
                 // ImgData only while StartY + NumY ≤ 1040 and StartX + NumX ≤ 1401.
                 int[,] I = new int[C_NumX, C_NumY];
                 int P = 0;
-                int k = 0;
                 int PixelX = 1436;
-                int PixelY = 1050;
-                int NumX = C_NumX;
-                int NumY = C_NumY;
                 // Crop origin in the raw frame. The sensor data starts 35 pixels in and 10 rows
                 // down, so StartX = 0, StartY = 0 reads raw column 35, row 10. With NumX = 1360 a
                 // row is 35 + 1360 + 41 trailing pixels = 1436, which matches PixelX.
@@ -378,19 +374,16 @@ namespace ASCOM.IMG1S2S
                 for (int j = 0; j < C_NumY; j++)
                 {
                     P = P + startX * 2;
-                    for (int i = 0; i < NumX; i++)
+                    for (int i = 0; i < C_NumX; i++)
                     {
-                        int pi;
                         // Each pixel is two bytes with the low byte first. For example, bytes 0x34
                         // and 0x12 give 0x1234 = 4660.
-                        pi = (ImgData[P]) + (ImgData[P + 1]) * 256;
-                        I[i, j] = (UInt16)pi;
+                        I[i, j] = ImgData[P] + ImgData[P + 1] * 256;
                         P = P + 2;
-                        k = k + 1;
                     }
                     // Skip the rest of the raw row so P lands on the next row's column 0. This
                     // only stays aligned while startX + NumX does not exceed 1436.
-                    P = P + (PixelX - startX - NumX) * 2;
+                    P = P + (PixelX - startX - C_NumX) * 2;
                 }
                 // For a subframe, the top two rows, the bottom two rows, and the first and last
                 // columns are set to 0. This needs NumY of at least 4 and NumX of at least 2, or
@@ -432,11 +425,7 @@ namespace ASCOM.IMG1S2S
                     throw new Exception("No image is ready.");
                 int[,] I = new int[C_NumX, C_NumY];
                 int P = 0;
-                int k = 0;
                 int PixelX = 1436;
-                int PixelY = 1050;
-                int NumX = C_NumX;
-                int NumY = C_NumY;
                 int startX = 35 + StartX;
                 int startY = 10 + StartY;
                 P = reg.PatchNumber * 2;
@@ -445,15 +434,12 @@ namespace ASCOM.IMG1S2S
                 for (int j = 0; j < C_NumY; j++)
                 {
                     P = P + startX * 2;
-                    for (int i = 0; i < NumX; i++)
+                    for (int i = 0; i < C_NumX; i++)
                     {
-                        int pi;
-                        pi = (ImgData[P]) + (ImgData[P + 1]) * 256;
-                        I[i, j] = (UInt16)pi;
+                        I[i, j] = ImgData[P] + ImgData[P + 1] * 256;
                         P = P + 2;
-                        k = k + 1;
                     }
-                    P = P + (PixelX - startX - NumX) * 2;
+                    P = P + (PixelX - startX - C_NumX) * 2;
                 }
                 if (isSubFrame)
                 {
