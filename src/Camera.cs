@@ -689,7 +689,7 @@ namespace ASCOM.IMG1S2S
             F.numericUpDown5.Value = Phase5;
             F.numericUpDown6.Value = Phase6;
             F.numericUpDown7.Value = Phase7;
-            F.labelGainNum.Text = P.GetValue(s_csDriverID, "Gain", "").ToString();
+            F.labelGainNum.Text = P.GetValue(s_csDriverID, "Gain", "");
             F.trackBarGain.Value = Convert.ToByte(P.GetValue(s_csDriverID, "Gain", ""));
             if (P.GetValue(s_csDriverID, "DisableGuider", "") == "false")
                 F.checkBoxOnly.Checked = false;
@@ -706,8 +706,7 @@ namespace ASCOM.IMG1S2S
             P.WriteValue(s_csDriverID, "Phase5", F.numericUpDown5.Value.ToString(), "");
             P.WriteValue(s_csDriverID, "Phase6", F.numericUpDown6.Value.ToString(), "");
             P.WriteValue(s_csDriverID, "Phase7", F.numericUpDown7.Value.ToString(), "");
-            // The checkbox state is compared as its bool text, "False" or "True".
-            if (F.checkBoxOnly.Checked.ToString() == "False")
+            if (F.checkBoxOnly.Checked != true)
                 P.WriteValue(s_csDriverID, "DisableGuider", "false", "");
             else
                 P.WriteValue(s_csDriverID, "DisableGuider", "true", "");
@@ -729,7 +728,6 @@ namespace ASCOM.IMG1S2S
                 reg.devname = DevName;
                 if (C_Connected == true)
                 {
-                    reg.devname = DevName;
                     // Same nibble packing of phases as in Connected.
                     Dll.setBioCCDClockADJ2_INT(reg.devname, Phase1, (byte)(Phase2 * 16 + Phase3), (byte)(Phase4 * 16 + Phase5), (byte)(Phase6 * 16 + Phase7));
                     Thread.Sleep(50);
