@@ -692,9 +692,9 @@ namespace ASCOM.IMG1S2S
             F.labelGainNum.Text = P.GetValue(s_csDriverID, "Gain", "");
             F.trackBarGain.Value = Convert.ToByte(P.GetValue(s_csDriverID, "Gain", ""));
             if (P.GetValue(s_csDriverID, "DisableGuider", "") == "false")
-                F.checkBoxOnly.Checked = false;
+                F.checkBoxDisableGuider.Checked = false;
             else
-                F.checkBoxOnly.Checked = true;
+                F.checkBoxDisableGuider.Checked = true;
             F.ShowDialog();
 
             // Values are written back however the dialog was closed.
@@ -706,7 +706,7 @@ namespace ASCOM.IMG1S2S
             P.WriteValue(s_csDriverID, "Phase5", F.numericUpDown5.Value.ToString(), "");
             P.WriteValue(s_csDriverID, "Phase6", F.numericUpDown6.Value.ToString(), "");
             P.WriteValue(s_csDriverID, "Phase7", F.numericUpDown7.Value.ToString(), "");
-            if (F.checkBoxOnly.Checked != true)
+            if (F.checkBoxDisableGuider.Checked != true)
                 P.WriteValue(s_csDriverID, "DisableGuider", "false", "");
             else
                 P.WriteValue(s_csDriverID, "DisableGuider", "true", "");

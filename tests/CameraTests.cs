@@ -151,7 +151,7 @@ namespace ASCOM.IMG1S2S.Tests
                 form.numericUpDown2.Value = 3;
                 form.numericUpDown3.Value = 5;
                 form.trackBarGain.Value = 7;
-                form.checkBoxOnly.Checked = true;
+                form.checkBoxDisableGuider.Checked = true;
             });
 
             Assert.Equal("Camera:IMG2S connected", label);
