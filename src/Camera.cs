@@ -789,14 +789,14 @@ namespace ASCOM.IMG1S2S
             // entirely.
             if (Duration > 500)
             {
-                int a;
-                a = Duration / 500 - 1;
+                int steps;
+                steps = Duration / 500 - 1;
                 // onForceStop is checked between steps, so StopExposure ends the wait within about
                 // 500 ms.
-                while (a > 0 && !onForceStop)
+                while (steps > 0 && !onForceStop)
                 {
                     Thread.Sleep(500);
-                    a = a - 1;
+                    steps = steps - 1;
                 }
             }
             // The flag is cleared before reading so that the next exposure does not start already
